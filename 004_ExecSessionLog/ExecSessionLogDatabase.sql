@@ -1,0 +1,26 @@
+-- Schema of ExecSessionLogDatabase.sdf: the captured sessions; rows sharing a SessionLogSetId belong to one capture.
+CREATE TABLE ExecSessionLog (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    SessionLogSetId UNIQUEIDENTIFIER,
+    SessionId INT,
+    SessionStatus NVARCHAR(30),
+    LoginName NVARCHAR(128),
+    HostName NVARCHAR(128),
+    BlockingSessionId INT,
+    ServerName NVARCHAR(128),
+    DatabaseName NVARCHAR(128),
+    CommandType NVARCHAR(32),
+    CpuTime INT,
+    Reads INT,
+    Writes INT,
+    LastWrite DATETIME,
+    ProgramName NVARCHAR(128),
+    WaitType NVARCHAR(60),
+    WaitTime INT,
+    LastWaitType NVARCHAR(60),
+    WaitResource NVARCHAR(256),
+    TransactionIsolationLevel NVARCHAR(20),
+    ObjectName NVARCHAR(128),
+    ExecutingStatement NTEXT,
+    LastModifiedDate DATETIME
+);
