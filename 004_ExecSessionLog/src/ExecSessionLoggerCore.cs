@@ -184,6 +184,18 @@ namespace ExecSessionLog
         {
             try
             {
+                var connStr = new FileInfo(Assembly.GetExecutingAssembly().Location).DirectoryName + @"\ConfigDatabase.sdf";
+                using (var con = new SqlCeConnection("datasource=" + connStr))
+                {
+                    con.Open();
+                    using (var cmd = new SqlCeCommand("UPDATE Instance SET ExecSessionLogLastCheck = @ExecSessionLogLastCheck WHERE InstanceName = @InstanceName", con))
+                    {
+                        cmd.Parameters.AddWithValue("@ExecSessionLogLastCheck", DateTime.Now);
+                        cmd.Parameters.AddWithValue("@InstanceName", instanceName);
+                        cmd.CommandType = CommandType.Text;
+                        cmd.ExecuteNonQuery();
+                    }
+                }
                 return true;
             }
             catch (Exception ex)
