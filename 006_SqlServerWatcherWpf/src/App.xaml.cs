@@ -1,3 +1,6 @@
+using System.Data.Common;
+using System.Data.SQLite;
+
 namespace SqlServerWatcherWpf
 {
     /// <summary>
@@ -5,5 +8,13 @@ namespace SqlServerWatcherWpf
     /// </summary>
     public partial class App
     {
+        /// <summary>
+        /// .NET reads no DbProviderFactories from App.config, so the SQLite factory that the
+        /// ExecSessionLogDatabaseEntities connection string names is registered here, once.
+        /// </summary>
+        public App()
+        {
+            DbProviderFactories.RegisterFactory("System.Data.SQLite", SQLiteFactory.Instance);
+        }
     }
 }
