@@ -19,7 +19,7 @@ namespace SqlServerWatcherWpf
         {
             get
             {
-                var context = new ExecSessionLogDatabaseEntities();
+                using var context = new ExecSessionLogDatabaseEntities();
                 var dataAccess = new SqlServerWatcherEntities.DataAccess.DataAccess(context);
                 var results = new ObservableCollection<ExecSessionLog>(
                     dataAccess.FindAll<ExecSessionLog>().OrderByDescending(s => s.WaitTime).ToList());

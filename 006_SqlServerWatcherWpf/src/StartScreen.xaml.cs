@@ -34,7 +34,7 @@ namespace SqlServerWatcherWpf
         /// </summary>
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            var context = new ExecSessionLogDatabaseEntities();
+            using var context = new ExecSessionLogDatabaseEntities();
             var fileSystem = new FileSystem();
             var dataAccess = new DataAccess(context);
             var dataSeeder = new DataSeeder(dataAccess, fileSystem);
