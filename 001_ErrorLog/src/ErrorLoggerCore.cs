@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Reflection;
 using Microsoft.SqlServerCe.Client;
+using Utilities;
 
 
 namespace ErrorLog
@@ -82,9 +83,10 @@ namespace ErrorLog
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                throw new Exception("Not implemented");
+                // The row could not be written, so the failure is shown on the console instead.
+                new CustomException().WriteException2Screen("Error Log", _serverName, _databaseName, ex);
             }
         }
     }
