@@ -22,5 +22,6 @@ CREATE TABLE ExecSessionLog (
     TransactionIsolationLevel NVARCHAR(20),
     ObjectName NVARCHAR(128),
     ExecutingStatement NTEXT,
+    QueryPlan NTEXT,
     LastModifiedDate DATETIME
 );

@@ -94,7 +94,7 @@ namespace ExecSessionLog
                                                 WHEN 5 THEN 'Snapshot'
                                             END AS									        TransactionIsolationLevel,
                                             OBJECT_NAME(dest.objectid, der.database_id)     ObjectName ,
-                                            SUBSTRING(dest.text, der.statement_start_offset / 2,
+                                            SUBSTRING(dest.text, der.statement_start_offset / 2 + 1,
                                             ( CASE WHEN der.statement_end_offset = -1
                                             THEN DATALENGTH(dest.text)
                                             ELSE der.statement_end_offset
@@ -133,7 +133,7 @@ namespace ExecSessionLog
                     using (var con = new SqlCeConnection("datasource=" + connectionStr))
                     {
                         con.Open();
-                        using (var cmd = new SqlCeCommand(@"INSERT INTO [ExecSessionLog] (BlockingSessionId,CommandType,CpuTime,DatabaseName,ExecutingStatement,HostName,LastModifiedDate,LastWaitType,LastWrite,LoginName,ObjectName,ProgramName,Reads,ServerName,SessionId,SessionStatus,SessionLogSetId,TransactionIsolationLevel,WaitResource,WaitTime,WaitType,Writes)VALUES (@BlockingSessionId,@CommandType,@CpuTime,@DatabaseName,@ExecutingStatement,@HostName,@LastModifiedDate,@LastWaitType,@LastWrite,@LoginName,@ObjectName,@ProgramName,@Reads,@ServerName,@SessionId,@SessionStatus,@SessionLogSetId,@TransactionIsolationLevel,@WaitResource,@WaitTime,@WaitType,@Writes)", con))
+                        using (var cmd = new SqlCeCommand(@"INSERT INTO [ExecSessionLog] (BlockingSessionId,CommandType,CpuTime,DatabaseName,ExecutingStatement,HostName,LastModifiedDate,LastWaitType,LastWrite,LoginName,ObjectName,ProgramName,QueryPlan,Reads,ServerName,SessionId,SessionStatus,SessionLogSetId,TransactionIsolationLevel,WaitResource,WaitTime,WaitType,Writes)VALUES (@BlockingSessionId,@CommandType,@CpuTime,@DatabaseName,@ExecutingStatement,@HostName,@LastModifiedDate,@LastWaitType,@LastWrite,@LoginName,@ObjectName,@ProgramName,@QueryPlan,@Reads,@ServerName,@SessionId,@SessionStatus,@SessionLogSetId,@TransactionIsolationLevel,@WaitResource,@WaitTime,@WaitType,@Writes)", con))
                         {
                             cmd.Parameters.AddWithValue("@BlockingSessionId", row["BlockingSessionId"]);
                             cmd.Parameters.AddWithValue("@CommandType", row["CommandType"]);
