@@ -18,13 +18,10 @@ namespace Microsoft.SqlServerCe.Client
 
         public SqlCeConnection(string connectionString)
         {
-            ConnectionString = connectionString;
             var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
             var path = ((string)builder["datasource"]).Replace('\\', Path.DirectorySeparatorChar);
             Inner = new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = path, FailIfMissing = true }.ConnectionString);
         }
-
-        public string ConnectionString { get; private set; }
 
         public void Open()
         {

@@ -20,7 +20,6 @@ namespace ExecSessionLog
             while (true)
             {
                 var connStr = new FileInfo(Assembly.GetExecutingAssembly().Location).DirectoryName + @"\ConfigDatabase.sdf";
-                var connection = new SqlCeConnection("datasource=" + connStr);
 
                 var sda = new SqlCeDataAdapter
                               {
@@ -28,7 +27,7 @@ namespace ExecSessionLog
                                       "SELECT Id,InstanceName, ExecSessionLogCheckInterval, ExecSessionLogLastCheck, LastModifiedDate FROM Instance")
                               };
                 sda.SelectCommand.CommandType = CommandType.Text;
-                sda.SelectCommand.Connection = new SqlCeConnection(connection.ConnectionString);
+                sda.SelectCommand.Connection = new SqlCeConnection("datasource=" + connStr);
 
                 var dataset = new DataSet();
                 sda.Fill(dataset, "Instance");

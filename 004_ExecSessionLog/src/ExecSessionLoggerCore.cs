@@ -163,7 +163,7 @@ namespace ExecSessionLog
 
                             cmd.CommandType = CommandType.Text;
                             // Each row is inserted on its own, outside any transaction.
-                            int insertRowCount = cmd.ExecuteNonQuery();
+                            cmd.ExecuteNonQuery();
                         }
                     }
                 }
